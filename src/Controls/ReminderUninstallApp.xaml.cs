@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ReminderSystem.Controls
+{
+    /// <summary>
+    /// Interaction logic for ReminderUninstallApp.xaml
+    /// </summary>
+    public partial class ReminderUninstallApp : Reminder
+    {
+        /// <summary>
+        /// Loads ReminderUninstallApp.xaml, which sets only the element name ucReminder.
+        /// </summary>
+        public ReminderUninstallApp()
+        {
+            InitializeComponent();
+        }
+    }
+}
