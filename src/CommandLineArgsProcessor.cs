@@ -36,6 +36,11 @@ namespace ReminderSystem
         public const String RegularCleanArg = "/RegularClean";
 
         /// <summary>
+        /// A launch with this argument runs as the first instance even when another copy runs.
+        /// </summary>
+        public const String ForceFirstInstanceCommandLineToken = "/ForceFirstInstance";
+
+        /// <summary>
         /// Settings and localized strings are reloaded first, so a change since the last request,
         /// such as popups turned off or a new UI language, applies to this one.
         /// </summary>

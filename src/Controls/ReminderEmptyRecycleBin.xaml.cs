@@ -1,6 +1,4 @@
-using CleanMyPC.Popups;
 using Common.Globalization;
-using ReminderSystem.Common;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -9,7 +7,7 @@ namespace ReminderSystem.Controls
     public partial class ReminderEmptyRecycleBin : Reminder
     {
         /// <summary>
-        /// Behaviour comes from the Reminder base; this XAML declares no elements.
+        /// Behaviour comes from the Reminder base; the XAML gives this kind's texts.
         /// </summary>
         public ReminderEmptyRecycleBin()
         {

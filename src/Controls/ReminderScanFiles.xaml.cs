@@ -10,7 +10,7 @@ namespace ReminderSystem.Controls
     {
         public ReminderScanFiles()
         {
-            // Loads ReminderScanFiles.xaml, which sets only the element name ucReminder.
+            // Loads ReminderScanFiles.xaml, which gives this kind's texts.
             InitializeComponent();
         }
     }

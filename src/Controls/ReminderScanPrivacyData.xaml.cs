@@ -9,7 +9,7 @@ namespace ReminderSystem.Controls
     public partial class ReminderScanPrivacyData : Reminder
     {
         /// <summary>
-        /// Loads ReminderScanPrivacyData.xaml, which sets only the element name ucReminder.
+        /// Loads ReminderScanPrivacyData.xaml, which gives this kind's texts.
         /// </summary>
         public ReminderScanPrivacyData()
         {

@@ -9,7 +9,7 @@ namespace ReminderSystem.Controls
     public partial class ReminderUninstallApp : Reminder
     {
         /// <summary>
-        /// Loads ReminderUninstallApp.xaml, which sets only the element name ucReminder.
+        /// Loads ReminderUninstallApp.xaml, which gives this kind's texts.
         /// </summary>
         public ReminderUninstallApp()
         {

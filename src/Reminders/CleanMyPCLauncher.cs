@@ -5,7 +5,6 @@ using System.IO;
 
 
 using Common;
-using Common.SystemEnvironment;
 
 
 namespace ReminderSystem.Reminders

@@ -1,0 +1,17 @@
+namespace Common.Logging
+{
+    public enum LogMessageLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
+    }
+
+    public interface ILogger
+    {
+        void Log(string message);
+
+        void Log(string message, LogMessageLevel level);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Common.Helpers
+{
+    public enum KnownBrowsers
+    {
+        IE,
+        Firefox,
+        Chrome,
+        Opera,
+        Yandex
+    }
+}
