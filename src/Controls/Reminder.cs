@@ -18,6 +18,14 @@ namespace ReminderSystem.Controls
     {
         public static readonly DependencyProperty DataContainerProperty = DependencyProperty.Register("DataContainer", typeof(ReminderInfo), typeof(Reminder), new UIPropertyMetadata(null));
 
+        /// <summary>
+        /// The kind's texts, which each reminder's XAML binds to the current strings; the template
+        /// shows them in the header, on the action button and beside the "don't show" check box.
+        /// </summary>
+        public static readonly DependencyProperty HeaderTextProperty = DependencyProperty.Register("HeaderText", typeof(string), typeof(Reminder));
+        public static readonly DependencyProperty ActionTextProperty = DependencyProperty.Register("ActionText", typeof(string), typeof(Reminder));
+        public static readonly DependencyProperty DontShowTextProperty = DependencyProperty.Register("DontShowText", typeof(string), typeof(Reminder));
+
         public Reminder()
         {
             // Gives each reminder its own name scope, with itself registered as
@@ -40,6 +48,24 @@ namespace ReminderSystem.Controls
             }
         }
 
+
+        public string HeaderText
+        {
+            get { return (string)GetValue(HeaderTextProperty); }
+            set { SetValue(HeaderTextProperty, value); }
+        }
+
+        public string ActionText
+        {
+            get { return (string)GetValue(ActionTextProperty); }
+            set { SetValue(ActionTextProperty, value); }
+        }
+
+        public string DontShowText
+        {
+            get { return (string)GetValue(DontShowTextProperty); }
+            set { SetValue(DontShowTextProperty, value); }
+        }
 
         static Reminder()
         {
