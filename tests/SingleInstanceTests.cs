@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.ServiceModel;
+using ReminderSystem.WCFHelpers;
+using Xunit;
+
+namespace ReminderSystem.Tests
+{
+    public class SingleInstanceTests
+    {
+        /// <summary>
+        /// The program itself, with both branches only recording that they ran.
+        /// </summary>
+        private class RecordingProgram : Program
+        {
+            public string Branch;
+            public CommunicationState HostState;
+            public string HostAddress;
+            public bool HoldsMutex;
+            public Action WhileFirst;
+
+            public override void RunFirstInstance(List<string> argsList)
+            {
+                Branch = "first";
+                HoldsMutex = CurrentMutex != null;
+                HostState = CurrentWcfServiceHostParameters.CmpServiceHost.State;
+                HostAddress = CurrentWcfServiceHostParameters.AssociatedWCFUri.FullAddress;
+                if (WhileFirst != null)
+                    WhileFirst();
+            }
+
+            public override void RunSecondInstance(List<string> argsList)
+            {
+                Branch = "second";
+            }
+        }
+
+        private static RecordingProgram Run(Action whileFirst, params string[] args)
+        {
+            var program = new RecordingProgram { ImplementationUsed = Program.SingleInstanceImplementation.ManiacMode, WhileFirst = whileFirst };
+            Stopwatch watch = Stopwatch.StartNew();
+            Assert.Equal(0, program.Run(args));
+            // A semaphore left taken would hold this Run for the whole locking timeout.
+            Assert.True(watch.ElapsedMilliseconds < program.OtherProcessesExecutionLockingTimeout, "Run waited for the semaphore");
+            return program;
+        }
+
+        [Fact]
+        public void OnlyTheFirstRunOrAForcedOneTakesTheFirstInstanceBranch()
+        {
+            RecordingProgram second = null, forced = null;
+            RecordingProgram first = Run(() =>
+            {
+                second = Run(null, "RegistryDirty", "3");
+                forced = Run(null, CommandLineArgsProcessor.ForceFirstInstanceCommandLineToken);
+            }, "FilesDeleted");
+
+            Assert.Equal("first", first.Branch);
+            Assert.True(first.HoldsMutex);
+            Assert.Equal(CommunicationState.Opened, first.HostState);
+            Assert.Equal(first.GetSingleInstanceWcfUri(Process.GetCurrentProcess().Id).FullAddress, first.HostAddress);
+            Assert.Equal("second", second.Branch);
+            Assert.Equal("first", forced.Branch);
+            // Run itself checks that this later launch does not wait for the semaphore.
+            Run(null);
+        }
+
+        [Fact]
+        public void TheSingleInstanceAddressIsTheLoopbackPipeOfUserServiceAndPid()
+        {
+            WCFUriBase uri = new Program().GetSingleInstanceWcfUri(4242);
+
+            Assert.Equal("net.pipe://127.0.0.1/Wcf/service/" + WCFUriBase.AppUserName + "/SingleInstance/4242/", uri.FullAddress);
+        }
+    }
+}
