@@ -3,9 +3,7 @@ namespace Common.Logging
     public enum LogMessageLevel
     {
         Debug,
-        Info,
-        Warning,
-        Error
+        Info
     }
 
     public interface ILogger
