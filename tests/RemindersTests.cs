@@ -43,7 +43,7 @@ namespace ReminderSystem.Tests
             {
                 CleanMyPcLauncher.ActionScanFiles, CleanMyPcLauncher.ActionScanRegistry, CleanMyPcLauncher.ActionScanAutorun,
                 CleanMyPcLauncher.ActionScanPrivacyData, CleanMyPcLauncher.ActionEmptyRecycleBin,
-                () => CleanMyPcLauncher.ActionUninstall("C:\\My \"Programs\"\\Foo Bar.lnk")
+                () => CleanMyPcLauncher.ActionUninstall("C:\\My \"Programs\\Foo Bar.lnk")
             };
             for (int i = 0; i < actions.Length; i++)
             {
