@@ -36,10 +36,16 @@ namespace Common.Animations
             this.handoffBehavior = handoffBehavior;
         }
 
-        private AnimationList Add(AnimationTimeline animation, DependencyProperty property, double milliseconds, FillBehavior fillBehavior)
+        /// <summary>
+        /// With FillBehavior.Stop, WPF puts the property back to its base value when the animation
+        /// ends, so the end value is then set as the base value and the property stays there.
+        /// </summary>
+        private AnimationList Add(AnimationTimeline animation, DependencyProperty property, object to, double milliseconds, FillBehavior fillBehavior)
         {
             animation.Duration = new Duration(TimeSpan.FromMilliseconds(milliseconds));
             animation.FillBehavior = fillBehavior;
+            if (fillBehavior == FillBehavior.Stop)
+                animation.Completed += delegate { element.SetValue(property, to); };
             Storyboard.SetTarget(animation, element);
             Storyboard.SetTargetProperty(animation, new PropertyPath(property));
             animations.Add(animation);
@@ -48,17 +54,18 @@ namespace Common.Animations
 
         public AnimationList LinearMarginSlideTo(double milliseconds, double left, double top, double right, double bottom, FillBehavior fillBehavior)
         {
-            return Add(new ThicknessAnimation { To = new Thickness(left, top, right, bottom) }, FrameworkElement.MarginProperty, milliseconds, fillBehavior);
+            Thickness to = new Thickness(left, top, right, bottom);
+            return Add(new ThicknessAnimation { To = to }, FrameworkElement.MarginProperty, to, milliseconds, fillBehavior);
         }
 
         public AnimationList LinearFadeIn(double milliseconds, FillBehavior fillBehavior)
         {
-            return Add(new DoubleAnimation { To = 1 }, UIElement.OpacityProperty, milliseconds, fillBehavior);
+            return Add(new DoubleAnimation { To = 1 }, UIElement.OpacityProperty, 1.0, milliseconds, fillBehavior);
         }
 
         public AnimationList LinearFadeOut(double milliseconds, FillBehavior fillBehavior)
         {
-            return Add(new DoubleAnimation { To = 0 }, UIElement.OpacityProperty, milliseconds, fillBehavior);
+            return Add(new DoubleAnimation { To = 0 }, UIElement.OpacityProperty, 0.0, milliseconds, fillBehavior);
         }
 
         /// <summary>
@@ -67,9 +74,9 @@ namespace Common.Animations
         public AnimationList LinearSizeSlideTo(double milliseconds, double width, double height, FillBehavior fillBehavior)
         {
             if (width >= 0)
-                Add(new DoubleAnimation { From = element.ActualWidth, To = width }, FrameworkElement.WidthProperty, milliseconds, fillBehavior);
+                Add(new DoubleAnimation { From = element.ActualWidth, To = width }, FrameworkElement.WidthProperty, width, milliseconds, fillBehavior);
             if (height >= 0)
-                Add(new DoubleAnimation { From = element.ActualHeight, To = height }, FrameworkElement.HeightProperty, milliseconds, fillBehavior);
+                Add(new DoubleAnimation { From = element.ActualHeight, To = height }, FrameworkElement.HeightProperty, height, milliseconds, fillBehavior);
             return this;
         }
 
