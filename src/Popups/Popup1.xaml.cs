@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
 using Common;
+using ReminderSystem.Localization;
 
 namespace ReminderSystem.Popups
 {
@@ -15,6 +16,11 @@ namespace ReminderSystem.Popups
         public Popup1()
         {
             this.InitializeComponent();
+
+            // Popups are not under the main window, so the UILocalizer container does not reach
+            // them and the captions are set here.
+            leaveBtn.Content = ReminderSystemLocalizedResources.Current.PopupButtonLeave;
+            buyBtn.Content = ReminderSystemLocalizedResources.Current.PopupButtonBuy;
 
             // The icon is set only from Windows 8 on. If it fails to load, the default icon stays.
             if(SystemProfiler.OsVersion >= OSVersionEnum.Win8)

@@ -13,8 +13,11 @@ namespace ReminderSystem.Popups
         {
             this.InitializeComponent();
 
-            scannedSizeText.Text = ReminderSystemLocalizedResources.Current.FormatSize(scannedSize);
-            hiberFileSizeText.Text = ReminderSystemLocalizedResources.Current.FormatSize(hiberFileSize);
+            ReminderSystemLocalizedResources res = ReminderSystemLocalizedResources.Current;
+            leaveBtn.Content = res.PopupButtonLeave;
+            buyBtn.Content = res.PopupButtonBuy;
+            scannedSizeText.Text = res.PopupLabelScannedSize + " " + res.FormatSize(scannedSize);
+            hiberFileSizeText.Text = res.PopupLabelHiberFileSize + " " + res.FormatSize(hiberFileSize);
         }
 
         private void leaveBtn_Click(object sender, RoutedEventArgs e)

@@ -13,7 +13,10 @@ namespace ReminderSystem.Popups
         {
             this.InitializeComponent();
 
-            removedSizeText.Text = ReminderSystemLocalizedResources.Current.FormatSize(removedSize);
+            ReminderSystemLocalizedResources res = ReminderSystemLocalizedResources.Current;
+            leaveBtn.Content = res.PopupButtonLeave;
+            buyBtn.Content = res.PopupButtonBuy;
+            removedSizeText.Text = res.PopupLabelRemovedSize + " " + res.FormatSize(removedSize);
         }
 
         private void leaveBtn_Click(object sender, RoutedEventArgs e)
