@@ -39,10 +39,10 @@ namespace ReminderSystem.Tests
         private static RecordingProgram Run(Action whileFirst, params string[] args)
         {
             var program = new RecordingProgram { ImplementationUsed = Program.SingleInstanceImplementation.ManiacMode, WhileFirst = whileFirst };
-            Stopwatch watch = Stopwatch.StartNew();
             Assert.Equal(0, program.Run(args));
-            // A semaphore left taken would hold this Run for the whole locking timeout.
-            Assert.True(watch.ElapsedMilliseconds < program.OtherProcessesExecutionLockingTimeout, "Run waited for the semaphore");
+            // A semaphore left taken would hold the next launch for the whole locking timeout.
+            Assert.True(program.OtherProcessesExecutionLockingSemaphore.WaitOne(0), "Run left the semaphore taken");
+            program.OtherProcessesExecutionLockingSemaphore.Release();
             return program;
         }
 
@@ -62,7 +62,7 @@ namespace ReminderSystem.Tests
             Assert.Equal(first.GetSingleInstanceWcfUri(Process.GetCurrentProcess().Id).FullAddress, first.HostAddress);
             Assert.Equal("second", second.Branch);
             Assert.Equal("first", forced.Branch);
-            // Run itself checks that this later launch does not wait for the semaphore.
+            // Run itself checks that this later launch leaves the semaphore free as well.
             Run(null);
         }
 
