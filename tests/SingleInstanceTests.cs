@@ -73,5 +73,13 @@ namespace ReminderSystem.Tests
 
             Assert.Equal("net.pipe://127.0.0.1/Wcf/service/" + WCFUriBase.AppUserName + "/SingleInstance/4242/", uri.FullAddress);
         }
+
+        [Fact]
+        public void TheReminderServiceAddressHasOneSchemeAndNoDoubledSlashes()
+        {
+            WCFUriBase uri = new WCFHelpers.WCFUri { UserName = "user", ServiceAddr = "Reminder", Suffix = "7" };
+
+            Assert.Equal("http://taldaria.net/service/Reminder.svc/user/Reminder/7/", uri.FullParrentAddress);
+        }
     }
 }

@@ -8,6 +8,7 @@ namespace ReminderSystem.WCFHelpers
     {
         public WCFUri()
         {
+            UriScheme = System.Uri.UriSchemeHttp;
         }
 
         /// <summary>
@@ -18,7 +19,7 @@ namespace ReminderSystem.WCFHelpers
         {
             get
             {
-                return "http://taldaria.net/";
+                return "taldaria.net";
             }
             set
             {
@@ -32,7 +33,7 @@ namespace ReminderSystem.WCFHelpers
         {
             get
             {
-                return "service/Reminder.svc/";
+                return "service/Reminder.svc";
             }
             set
             {
