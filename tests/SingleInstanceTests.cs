@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.ServiceModel;
+using System.Threading;
 using ReminderSystem.WCFHelpers;
 using Xunit;
 
@@ -36,6 +37,26 @@ namespace ReminderSystem.Tests
             }
         }
 
+        /// <summary>
+        /// The program with its own semaphore, marking the time it holds it.
+        /// </summary>
+        private class RacingProgram : Program
+        {
+            public string SemaphoreName;
+            public Action WhileLocked;
+
+            public override string OtherProcessesExecutionLockingSemaphoreName { get { return SemaphoreName; } set { } }
+
+            protected override void OnOtherProcessesExecutionLocked(List<string> argsList)
+            {
+                WhileLocked();
+            }
+
+            public override void RunFirstInstance(List<string> argsList)
+            {
+            }
+        }
+
         private static RecordingProgram Run(Action whileFirst, params string[] args)
         {
             var program = new RecordingProgram { ImplementationUsed = Program.SingleInstanceImplementation.ManiacMode, WhileFirst = whileFirst };
@@ -64,6 +85,39 @@ namespace ReminderSystem.Tests
             Assert.Equal("first", forced.Branch);
             // Run itself checks that this later launch leaves the semaphore free as well.
             Run(null);
+        }
+
+        [Fact]
+        public void TwoLaunchesThatBothFindNoSemaphoreTakeItInTurn()
+        {
+            int holders = 0, together = 0;
+            Action whileLocked = () =>
+            {
+                if (Interlocked.Increment(ref holders) > 1)
+                    Interlocked.Increment(ref together);
+                Thread.Sleep(2);
+                Interlocked.Decrement(ref holders);
+            };
+
+            // The gap between a failed open and the create is short, so the pair races many times.
+            for (int i = 0; i < 300; i++)
+            {
+                string name = "ReminderSystemTests" + Guid.NewGuid().ToString("N");
+                var start = new Barrier(2);
+                ThreadStart launch = () =>
+                {
+                    var program = new RacingProgram { ImplementationUsed = Program.SingleInstanceImplementation.None, SemaphoreName = name, WhileLocked = whileLocked };
+                    start.SignalAndWait();
+                    program.Run(new string[0]);
+                };
+                var threads = new[] { new Thread(launch), new Thread(launch) };
+                foreach (var thread in threads)
+                    thread.Start();
+                foreach (var thread in threads)
+                    thread.Join();
+            }
+
+            Assert.Equal(0, together);
         }
 
         [Fact]

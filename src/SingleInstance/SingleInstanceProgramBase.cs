@@ -310,8 +310,17 @@ namespace ReminderSystem.SingleInstance
             catch
             {
                 // OpenExisting throws when no semaphore of that name exists yet, and this branch
-                // creates it already held.
-                otherProcessesExecutionLockingSemaphore = new Semaphore(0, 1, semaphoreId); //first time
+                // creates it already held. A launch that created it in the meantime holds it, so
+                // this one then waits for it as above.
+                bool createdNew;
+                otherProcessesExecutionLockingSemaphore = new Semaphore(0, 1, semaphoreId, out createdNew); //first time
+                if (!createdNew)
+                {
+                    while (!otherProcessesExecutionLockingSemaphore.WaitOne(OtherProcessesExecutionLockingTimeout, true))
+                    {
+                        int r = ReleaseSemaphore();
+                    }
+                }
             }
         }
 
