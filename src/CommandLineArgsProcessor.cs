@@ -21,7 +21,7 @@ namespace ReminderSystem
 
         public const String StartupPopupsArg = "/StartupPopups";
 
-        public const String ClosepPopupsArg = "/StartupPopups";
+        public const String ClosepPopupsArg = "/ClosePopups";
 
         public const String FilesDeletedArg = "/FilesDeleted";
 
