@@ -275,7 +275,7 @@ namespace ReminderSystem.Reminders
 		/// </summary>
 		public static void Init()
 		{
-			redBrush = new SolidColorBrush(Color.FromRgb(238, 84, 0));
+			redBrush = new SolidColorBrush(Color.FromRgb(221, 0, 0));
 			orangeBrush = new SolidColorBrush(Color.FromRgb(238, 84, 0));
 			blueBrush = new SolidColorBrush(Color.FromRgb(1, 156, 255));
 		}
