@@ -390,7 +390,10 @@ namespace ReminderSystem.SingleInstance
 
             var client = GetWcfWithSameIdClient(ProgramId);
             if (client != null)
+            {
                 client.SendArguments(args);
+                client.Close();
+            }
 
             OnSendArgumentsToFirstInstanceFinished();
         }
@@ -516,6 +519,7 @@ namespace ReminderSystem.SingleInstance
                 if (wcfClient != null)
                 {
                     idFromWcf = wcfClient.GetID();
+                    wcfClient.Close();
                 }
 
                 if (idFromWcf == id)
@@ -561,6 +565,9 @@ namespace ReminderSystem.SingleInstance
                     result = wcfClient;
                     break;
                 }
+
+                if (wcfClient != null)
+                    wcfClient.Close();
             }
 
             return result;
