@@ -69,6 +69,7 @@ namespace ReminderSystem.WCFHelpers
 					// An already open host is reused.
 					if ((this.cmpServiceHost != null) && (this.cmpServiceHost.State == CommunicationState.Opened))
 					{
+						this.attemptsCount = 0;
 						return true;
 					}
 
