@@ -74,11 +74,12 @@ namespace ReminderSystem.WCFHelpers
         /// </summary>
         public static string GetMD5SuffixFromId(string id)
         {
-            MD5 md5 = new MD5CryptoServiceProvider();
+            using (MD5 md5 = new MD5CryptoServiceProvider())
+            {
+                string res = BitConverter.ToString(md5.ComputeHash(Encoding.Unicode.GetBytes(id))).Replace("-", "");
 
-            string res = BitConverter.ToString(md5.ComputeHash(Encoding.Unicode.GetBytes(id))).Replace("-", "");
-
-            return res;
+                return res;
+            }
         }
 
         /// <summary>
