@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 
-namespace A
+namespace ReminderSystem.EmbeddedResources
 {
     /// <summary>
     /// Serves manifest resources from an assembly carried inside this one as an embedded resource
@@ -27,7 +27,7 @@ namespace A
                     if (resourceName == name)
                     {
                         Stream resourceStream = executingAssembly.GetManifestResourceStream(resourceName);
-                        Byte[] assemblyData = Mover.ReadStream(resourceStream);
+                        Byte[] assemblyData = StreamHelper.ReadStream(resourceStream);
                         embeddedAssembly = Assembly.Load(assemblyData);
                         return;
                     }

@@ -1,9 +1,9 @@
 using System;
 using System.IO;
 
-namespace A
+namespace ReminderSystem.EmbeddedResources
 {
-    static class Mover
+    static class StreamHelper
     {
         /// <summary>
         /// Reads the stream from where it stands to its end.
