@@ -61,7 +61,7 @@ namespace ReminderSystem
             if (orginalSender is Reminder)
             {
                 // Removes only the first equal entry and returns false when none matches.
-                var removed = shownReminders.Remove(((Reminder)orginalSender).DataContainer);
+                shownReminders.Remove(((Reminder)orginalSender).DataContainer);
             }
         }
     }

@@ -68,7 +68,7 @@ namespace ReminderSystem
                 // On the first activation the hook removes itself and returns 1, which under
                 // WH_CBT blocks that activation. Later activations are unaffected.
                 case NativeCode.HCBT_ACTIVATE:
-                    bool unhook = NativeCode.UnhookWindowsHookEx(hook);
+                    NativeCode.UnhookWindowsHookEx(hook);
                     return 1;
                 default:
                     // All other CBT events go on to the next hook.

@@ -26,9 +26,7 @@ namespace ReminderSystem
         {
             // ImplementationUsed is set here, before Run reads IsFirstInstance.
             Program p = new Program() { ImplementationUsed = SingleInstanceImplementation.ManiacMode };
-            var exitCode = p.Run(args);
-
-            return exitCode;
+            return p.Run(args);
         }
 
         #region Overrides
@@ -50,7 +48,7 @@ namespace ReminderSystem
         {
             App app = new App();
             app.InitializeComponent();
-            var exitCode = app.Run();
+            app.Run();
         }
 
         public override void OnExternalArgumentsArrived(string[] args)
@@ -65,15 +63,12 @@ namespace ReminderSystem
 
         public override WCFUriBase GetSingleInstanceWcfUri(int processId)
         {
-            var uri = new WCFUri()
+            return new WCFUri()
             {
                 UserName = WCFUri.AppUserName,
                 ServiceAddr = SystemConstants.WCFSIngleInstanceAddr,
                 Suffix = processId.ToString()
             };
-
-
-            return uri;
         }
 
         #endregion

@@ -57,7 +57,7 @@ namespace ReminderSystem.NotificationCenter
 
 				// A period of -1 ms makes the timer fire once; it is re-armed only by another
 				// StartCloseTimer call.
-				bool result = this.closeTimer.Change(newDuration, TimeSpan.FromMilliseconds(-1));
+				this.closeTimer.Change(newDuration, TimeSpan.FromMilliseconds(-1));
 
 				if (this.notificationControl != null)
 					this.notificationControl.MouseEnter += new System.Windows.Input.MouseEventHandler(notificationControl_MouseEnter);
@@ -73,7 +73,7 @@ namespace ReminderSystem.NotificationCenter
 					this.notificationControl.MouseLeave -= new System.Windows.Input.MouseEventHandler(notificationControl_MouseLeave);
 					this.notificationControl.MouseLeave += new System.Windows.Input.MouseEventHandler(notificationControl_MouseLeave);
 				}
-				bool result = this.closeTimer.Change(-1, -1);
+				this.closeTimer.Change(-1, -1);
 			}
 
 			#region Event Handling
@@ -194,18 +194,18 @@ namespace ReminderSystem.NotificationCenter
 							stackPanelContainer.Margin = new Thickness(0, 0, 0, -newItemHeight);
 							RaiseParentWindowVisibilityStateRequested(true);
 
-							int newItemIndex = stackPanelContainer.Children.Add(newElement);
+							stackPanelContainer.Children.Add(newElement);
 							// The new element starts transparent so it does not flash before the
 							// 600 ms fade-in.
 							newElement.Opacity = 0;
 
-							Storyboard stackPanelAnimSb = stackPanelContainer.CreateAnimationList(this.stackPanelContainer, true, HandoffBehavior.SnapshotAndReplace).
+							stackPanelContainer.CreateAnimationList(this.stackPanelContainer, true, HandoffBehavior.SnapshotAndReplace).
 								LinearMarginSlideTo(300, 0, 0, 0, 0, FillBehavior.Stop).
 								Begin();
 
 							// The close timer and the Attached/Opened events start only after the
 							// fade-in completes, so display time counts from full visibility.
-							Storyboard fadeInAnimSb = newElement.CreateAnimationList(newElement, true, HandoffBehavior.SnapshotAndReplace).
+							newElement.CreateAnimationList(newElement, true, HandoffBehavior.SnapshotAndReplace).
 								LinearFadeIn(600, FillBehavior.HoldEnd).
 								Begin(startAnim ?? (startAnim = delegate(Object s2, EventArgs e2)
 							   {

@@ -42,7 +42,7 @@ namespace ReminderSystem.Popups
 
         private void buyBtn_Click(object sender, RoutedEventArgs e)
         {
-            var result = HelpfulClass.SafeStartBrowserLink(StaticConestants.PURCHASE_URL);
+            HelpfulClass.SafeStartBrowserLink(StaticConestants.PURCHASE_URL);
             // The window closes whether or not the browser started.
             Close();
         }

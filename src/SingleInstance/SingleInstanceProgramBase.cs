@@ -238,7 +238,7 @@ namespace ReminderSystem.SingleInstance
 
                     // Released after the service is up but before the blocking RunFirstInstance,
                     // so waiting launches can proceed and find this process.
-                    int r = ReleaseSemaphore();
+                    ReleaseSemaphore();
                     Log("Release InitializeAsFirstInstance:");
 
                     RunFirstInstance(argsList);
@@ -257,7 +257,7 @@ namespace ReminderSystem.SingleInstance
                     Log("InitializeAsFirstInstance Ok", LogMessageLevel.Debug);
                     // Released only after forwarding, so the next launch waits until these
                     // arguments have been delivered.
-                    int r = ReleaseSemaphore();
+                    ReleaseSemaphore();
                     Log("Release SendArgumentsToFirstInstance:");
 
                     RunSecondInstance(argsList);
@@ -298,7 +298,7 @@ namespace ReminderSystem.SingleInstance
                     // that never releases cannot block a launch indefinitely.
                     while (!otherProcessesExecutionLockingSemaphore.WaitOne(OtherProcessesExecutionLockingTimeout, true))
                     {
-                        int r = ReleaseSemaphore();
+                        ReleaseSemaphore();
                     }
                 }
                 else
@@ -318,7 +318,7 @@ namespace ReminderSystem.SingleInstance
                 {
                     while (!otherProcessesExecutionLockingSemaphore.WaitOne(OtherProcessesExecutionLockingTimeout, true))
                     {
-                        int r = ReleaseSemaphore();
+                        ReleaseSemaphore();
                     }
                 }
             }
@@ -370,7 +370,7 @@ namespace ReminderSystem.SingleInstance
 
             if (ImplementationUsedContainsFlag(SingleInstanceImplementation.WcfService))
             {
-                var wcfOk = StartWcfService();
+                StartWcfService();
             }
 
             OnInitializationAsFirstInstanceFinished();
@@ -436,7 +436,7 @@ namespace ReminderSystem.SingleInstance
             if (process)
             {
                 Log("InitializeAsFirstInstance Ok", LogMessageLevel.Debug);
-                var r = ReleaseSemaphore();
+                ReleaseSemaphore();
                 Log("ReleaseSemaphore After Exception:", LogMessageLevel.Debug);
 
                 throw ex;
@@ -444,7 +444,7 @@ namespace ReminderSystem.SingleInstance
             else
             {
                 Log("InitializeAsFirstInstance Ok", LogMessageLevel.Debug);
-                var r = ReleaseSemaphore();
+                ReleaseSemaphore();
             }
         }
 
@@ -626,9 +626,7 @@ namespace ReminderSystem.SingleInstance
             };
 
 
-            var res = hostParameters.Start();
-
-            if (res)
+            if (hostParameters.Start())
             {
                 this.currentWcfServiceHostParameters = hostParameters;
 

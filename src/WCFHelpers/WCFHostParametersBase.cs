@@ -90,9 +90,9 @@ namespace ReminderSystem.WCFHelpers
 					{
 						this.cmpServiceHost = new ServiceHost(ServiceType, new Uri(this.AssociatedWCFUri.FullParrentAddress));
 					}
-					var endpoint = cmpServiceHost.AddServiceEndpoint(this.ContractType,
-																	 this.HostBinding,
-																	 this.AssociatedWCFUri.EndpointAddr);
+					cmpServiceHost.AddServiceEndpoint(this.ContractType,
+													  this.HostBinding,
+													  this.AssociatedWCFUri.EndpointAddr);
 					// Faults after opening are passed on to ServiceFaulted subscribers.
 					cmpServiceHost.Faulted += CleanMyPcServiceHost_Faulted;
 					cmpServiceHost.Open();

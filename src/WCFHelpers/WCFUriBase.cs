@@ -76,9 +76,7 @@ namespace ReminderSystem.WCFHelpers
         {
             using (MD5 md5 = new MD5CryptoServiceProvider())
             {
-                string res = BitConverter.ToString(md5.ComputeHash(Encoding.Unicode.GetBytes(id))).Replace("-", "");
-
-                return res;
+                return BitConverter.ToString(md5.ComputeHash(Encoding.Unicode.GetBytes(id))).Replace("-", "");
             }
         }
 

@@ -84,7 +84,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 
 		public override void InvokeAction()
 		{
-			bool result = CleanMyPcLauncher.ActionScanAutorun();
+			CleanMyPcLauncher.ActionScanAutorun();
 			base.InvokeAction();
 		}
 	}

@@ -105,7 +105,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 
 		public override void InvokeAction()
 		{
-			bool result = CleanMyPcLauncher.ActionScanPrivacyData();
+			CleanMyPcLauncher.ActionScanPrivacyData();
 			base.InvokeAction();
 		}
 	}

@@ -69,7 +69,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 
 		public override void InvokeAction()
 		{
-			bool result = CleanMyPcLauncher.ActionEmptyRecycleBin();
+			CleanMyPcLauncher.ActionEmptyRecycleBin();
 			base.InvokeAction();
 		}
 	}

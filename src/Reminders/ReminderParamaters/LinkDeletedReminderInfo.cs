@@ -75,7 +75,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 		{
 			// The cast throws if AssociatedObject is null or of another type, and then the control
 			// is not closed.
-			bool result = CleanMyPcLauncher.ActionUninstall(((UninstallData)this.AssociatedObject).LinkPath);
+			CleanMyPcLauncher.ActionUninstall(((UninstallData)this.AssociatedObject).LinkPath);
 			base.InvokeAction();
 		}
 	}

@@ -63,7 +63,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 		/// </summary>
 		public override void InvokeAction()
 		{
-			bool result = CleanMyPcLauncher.ActionScanRegistry();
+			CleanMyPcLauncher.ActionScanRegistry();
 			base.InvokeAction();
 		}
 	}

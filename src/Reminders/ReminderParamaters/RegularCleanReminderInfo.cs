@@ -88,7 +88,7 @@ namespace ReminderSystem.Reminders.ReminderParamaters
 
 		public override void InvokeAction()
 		{
-			bool result = CleanMyPcLauncher.ActionScanFiles();
+			CleanMyPcLauncher.ActionScanFiles();
 			base.InvokeAction();
 		}
 	}
