@@ -166,7 +166,6 @@ namespace ReminderSystem.NotificationCenter
 					int index = 0;
 					for (int i = 0; i < e.NewItems.Count; i++)
 					{
-						EventHandler startAnim = null;
 						NotificationsPopupContainer.NotificationInfo newInfo = e.NewItems[i] as NotificationsPopupContainer.NotificationInfo;
 						FrameworkElement newElement = null;
 						if (newInfo != null && ((newElement = newInfo.NotificationControl) != null))
@@ -207,7 +206,7 @@ namespace ReminderSystem.NotificationCenter
 							// fade-in completes, so display time counts from full visibility.
 							newElement.CreateAnimationList(newElement, true, HandoffBehavior.SnapshotAndReplace).
 								LinearFadeIn(600, FillBehavior.HoldEnd).
-								Begin(startAnim ?? (startAnim = delegate(Object s2, EventArgs e2)
+								Begin(delegate(Object s2, EventArgs e2)
 							   {
 								   newInfo.StartCloseTimer();
 								   RaiseNotificationAttached(newElement);
@@ -217,7 +216,7 @@ namespace ReminderSystem.NotificationCenter
 									   notification.Open();
 								   else
 									   notificationItem_Opened(newElement);
-							   }));
+							   });
 						}
 						else
 						{
@@ -229,7 +228,6 @@ namespace ReminderSystem.NotificationCenter
 				case NotifyCollectionChangedAction.Remove:
 					for (int i = 0; i < e.OldItems.Count; i++)
 					{
-						EventHandler removeAfterAnim = null;
 						NotificationsPopupContainer.NotificationInfo oldInfo = e.OldItems[i] as NotificationsPopupContainer.NotificationInfo;
 						FrameworkElement oldElement = null;
 						if (oldInfo != null && ((oldElement = oldInfo.NotificationControl) != null))
@@ -243,13 +241,13 @@ namespace ReminderSystem.NotificationCenter
 							// asked to hide once the panel is empty.
 							oldElement.CreateAnimationList(oldElement, true, HandoffBehavior.SnapshotAndReplace).LinearFadeOut(300, FillBehavior.HoldEnd).
 								LinearSizeSlideTo(200, -1, 0, FillBehavior.HoldEnd).
-								BeginSequential(removeAfterAnim ?? (removeAfterAnim = delegate(object s, EventArgs ee)
+								BeginSequential(delegate(object s, EventArgs ee)
 								{
 									stackPanelContainer.Children.Remove(oldElement);
 									if (stackPanelContainer.Children.Count == 0)
 										RaiseParentWindowVisibilityStateRequested(false);
 									RaiseNotificationDetached(oldElement);
-								}));
+								});
 						}
 					}
 					break;
