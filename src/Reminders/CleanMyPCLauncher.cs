@@ -57,8 +57,7 @@ namespace ReminderSystem.Reminders
 
         public static bool StartCleanMyPC(string parameters)
         {
-            Process cleanMyPC;
-            cleanMyPC = new Process();
+            Process cleanMyPC = new Process();
             cleanMyPC.StartInfo = new ProcessStartInfo(pathToCleanMyPC, parameters);
             return HelpfulClass.SafeStartProcess(cleanMyPC);
         }
