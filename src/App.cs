@@ -51,17 +51,17 @@ namespace ReminderSystem
         {
             // Only Reminder controls are tracked. Adding on attach start counts a reminder as
             // shown while its pop-up is still appearing.
-            if (orginalSender is Reminder)
-                shownReminders.Add(((Reminder)orginalSender).DataContainer);
+            if (orginalSender is Reminder reminder)
+                shownReminders.Add(reminder.DataContainer);
         }
 
         private void PopupManager_NotificationDetached(
             INotificationsController sender, FrameworkElement orginalSender)
         {
-            if (orginalSender is Reminder)
+            if (orginalSender is Reminder reminder)
             {
                 // Removes only the first equal entry and returns false when none matches.
-                shownReminders.Remove(((Reminder)orginalSender).DataContainer);
+                shownReminders.Remove(reminder.DataContainer);
             }
         }
     }

@@ -62,17 +62,17 @@ namespace ReminderSystem
                             // the loop has run.
                             App.CurrentApp.Dispatcher.Invoke(DispatcherPriority.Normal, new Common.Action(delegate()
                             {
-                                foreach (var curWindow in App.CurrentApp.Windows)
+                                foreach (System.Windows.Window curWindow in App.CurrentApp.Windows)
                                 {
                                     // A window with a null Tag throws here; the empty catch skips
                                     // that window and the loop carries on.
                                     try
                                     {
-                                        if (((System.Windows.Window)curWindow).Tag.ToString() == ProgramName)
+                                        if (curWindow.Tag.ToString() == ProgramName)
                                         {
-                                            if (((System.Windows.Window)curWindow).IsVisible)
+                                            if (curWindow.IsVisible)
                                             {
-                                                ((System.Windows.Window)curWindow).Close();
+                                                curWindow.Close();
                                             }
                                         }
                                     }
