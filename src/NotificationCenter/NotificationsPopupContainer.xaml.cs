@@ -21,9 +21,9 @@ namespace ReminderSystem.NotificationCenter
 
 			public NotificationInfo()
 			{
-				// The timer is created disabled (due time and period -1) and only runs once
+				// The timer is created disabled (infinite due time and period) and only runs once
 				// StartCloseTimer sets a due time.
-				this.closeTimer = new Timer(new TimerCallback(OnNotificationLifeEnded), null, -1, -1);
+				this.closeTimer = new Timer(new TimerCallback(OnNotificationLifeEnded), null, Timeout.Infinite, Timeout.Infinite);
 			}
 
 			public FrameworkElement NotificationControl
@@ -46,18 +46,18 @@ namespace ReminderSystem.NotificationCenter
 					this.notificationControl.MouseLeave -= new System.Windows.Input.MouseEventHandler(notificationControl_MouseLeave);
 
 				TimeSpan newDuration;
-				// Duration maps to a due time: a TimeSpan is used as is, Forever becomes -1 ms so
+				// Duration maps to a due time: a TimeSpan is used as is, Forever becomes infinite so
 				// the timer stays off, and Automatic falls back to 30 seconds.
 				if (this.showDuration.HasTimeSpan)
 					newDuration = this.showDuration.TimeSpan;
 				else if (this.showDuration == Duration.Forever)
-					newDuration = TimeSpan.FromMilliseconds(-1);
+					newDuration = Timeout.InfiniteTimeSpan;
 				else
 					newDuration = TimeSpan.FromSeconds(30);
 
-				// A period of -1 ms makes the timer fire once; it is re-armed only by another
+				// An infinite period makes the timer fire once; it is re-armed only by another
 				// StartCloseTimer call.
-				this.closeTimer.Change(newDuration, TimeSpan.FromMilliseconds(-1));
+				this.closeTimer.Change(newDuration, Timeout.InfiniteTimeSpan);
 
 				if (this.notificationControl != null)
 					this.notificationControl.MouseEnter += new System.Windows.Input.MouseEventHandler(notificationControl_MouseEnter);
@@ -73,7 +73,7 @@ namespace ReminderSystem.NotificationCenter
 					this.notificationControl.MouseLeave -= new System.Windows.Input.MouseEventHandler(notificationControl_MouseLeave);
 					this.notificationControl.MouseLeave += new System.Windows.Input.MouseEventHandler(notificationControl_MouseLeave);
 				}
-				this.closeTimer.Change(-1, -1);
+				this.closeTimer.Change(Timeout.Infinite, Timeout.Infinite);
 			}
 
 			#region Event Handling
