@@ -88,18 +88,18 @@ namespace ReminderSystem.WCFHelpers
         private static string MakeSafeUriPart(string uriPart)
         {
             // Strip out characters that would be problematic in an address part.
-            string id1 = uriPart ?? "nullUriPart";
+            string safeUriPart = uriPart ?? "nullUriPart";
 
-            for (int i = 0; i < id1.Length; i++)
+            for (int i = 0; i < safeUriPart.Length; i++)
             {
-                if (!Char.IsLetterOrDigit(id1, i))
+                if (!Char.IsLetterOrDigit(safeUriPart, i))
                 {
-                    if (id1[i] != '_')
-                        id1 = id1.Replace(id1[i], '_');
+                    if (safeUriPart[i] != '_')
+                        safeUriPart = safeUriPart.Replace(safeUriPart[i], '_');
                 }
             }
 
-            return id1;
+            return safeUriPart;
         }
     }
 }
